@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace LDDC.GUI.Views
+{
+    public partial class DbConnectionView : UserControl
+    {
+        /// <summary>
+        /// Layout comes wholly from the XAML; this file only loads it.
+        /// </summary>
+        public DbConnectionView()
+        {
+            InitializeComponent();
+        }
+    }
+}
