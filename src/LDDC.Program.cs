@@ -128,13 +128,19 @@ namespace LDDC
                 // The windowed interface hides any console inherited from the launch.
                 Cmd.HideConsole();
 
-                userInterface = new GraphicalUserInterface();
+                userInterface = CreateGraphicalUserInterface();
             }
 
             userInterface.Show();
 
             return 0;
         }
+
+        /// <summary>
+        /// Kept out of Main so that the console path never loads the WPF assemblies.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static IUserInterface CreateGraphicalUserInterface() => new GraphicalUserInterface();
 
         private static System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {

@@ -9,7 +9,7 @@ namespace LDDC.Strategies
 {
     /// <summary>
     /// Runs the console procedure chosen by the mode: preparation, list refresh, test-case search,
-    /// or preparation followed by search when the mode is Unknown.
+    /// or preparation followed by search when the mode is Full or Unknown.
     /// </summary>
     public class ConsoleStartupStrategy : IStrategy
     {
@@ -50,7 +50,7 @@ namespace LDDC.Strategies
                 // Column definitions are loaded for every mode, before any table work.
                 InitializeTableColumns();
 
-                if (_arguments.Mode == ConsoleMode.Unknown || _arguments.Mode == ConsoleMode.Preparation)
+                if (_arguments.Mode == ConsoleMode.Full || _arguments.Mode == ConsoleMode.Unknown || _arguments.Mode == ConsoleMode.Preparation)
                 {
                     PrepareTables();
                 }
@@ -60,7 +60,7 @@ namespace LDDC.Strategies
                     RefreshListsItems();
                 }
 
-                if (_arguments.Mode == ConsoleMode.Unknown || _arguments.Mode == ConsoleMode.TestCase)
+                if (_arguments.Mode == ConsoleMode.Full || _arguments.Mode == ConsoleMode.Unknown || _arguments.Mode == ConsoleMode.TestCase)
                 {
                     InitializeListFilters();
 

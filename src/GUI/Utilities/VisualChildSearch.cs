@@ -8,7 +8,7 @@ namespace LDDC.GUI.Utilities
         /// Depth-first search of the visual tree for the first descendant of type T; returns null
         /// when none exists.
         /// </summary>
-        public static T GetVisualChild<T>(Visual parent) where T : Visual
+        public static T GetVisualChild<T>(this Visual parent) where T : Visual
         {
             T child = default(T);
 

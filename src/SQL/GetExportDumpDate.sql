@@ -1,0 +1,1 @@
+select export_date from export_info

@@ -1,0 +1,1 @@
+update lddc_policies set test_case = null where test_case is not null

@@ -1,0 +1,1 @@
+select 1 from user_tables where table_name = upper(:name)

@@ -1,0 +1,1 @@
+truncate table lddc_list_item
