@@ -11,14 +11,14 @@ using System.Text.RegularExpressions;
 
 namespace Oracle.DataAccess.Client
 {
-    public class OracleConnection : IDisposable
+    public class OracleConnection
     {
         public OracleConnection(string connectionString)
         {
             var parts = connectionString.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(part => part.Split(new[] { '=' }, 2))
-                .ToDictionary(pair => pair[0].Trim(), pair => pair[1].Trim(), StringComparer.OrdinalIgnoreCase);
-            var source = Regex.Match(parts["Data Source"], @"^(?<host>[^:/]+)(:(?<port>\d+))?/(?<database>.+)$");
+                .ToDictionary(pair => pair[0], pair => pair[1]);
+            var source = Regex.Match(parts["Data Source"], @"^(?<host>[^:/]+):(?<port>\d+)/(?<database>.+)$");
             if (!source.Success)
             {
                 throw new ArgumentException("Data Source must read host:port/database.");
@@ -27,7 +27,7 @@ namespace Oracle.DataAccess.Client
             Inner = new NpgsqlConnection(new NpgsqlConnectionStringBuilder
             {
                 Host = source.Groups["host"].Value,
-                Port = source.Groups["port"].Success ? int.Parse(source.Groups["port"].Value) : 5432,
+                Port = int.Parse(source.Groups["port"].Value),
                 Database = source.Groups["database"].Value,
                 Username = parts["User Id"],
                 Password = parts["Password"]
@@ -41,8 +41,6 @@ namespace Oracle.DataAccess.Client
         public void Open() => Inner.Open();
 
         public void Close() => Inner.Close();
-
-        public void Dispose() => Inner.Dispose();
     }
 
     public class OracleParameter
@@ -59,8 +57,7 @@ namespace Oracle.DataAccess.Client
             (new Regex(@"\bnumber\s*\(", RegexOptions.IgnoreCase), "numeric("),
             (new Regex(@"\bvarchar2\b", RegexOptions.IgnoreCase), "varchar"),
             (new Regex(@"\busing\s+index\s*\(\s*create\s+index[^()]*\([^()]*\)\s*\)", RegexOptions.IgnoreCase), ""),
-            (new Regex(@"\band\s+rownum\s*<=\s*(\d+)", RegexOptions.IgnoreCase), "limit $1"),
-            (new Regex(@"(?<!:):(\w+)"), "@$1")
+            (new Regex(@"\band\s+rownum\s*<=\s*(\d+)", RegexOptions.IgnoreCase), "limit $1")
         };
 
         public OracleConnection Connection { get; set; }
