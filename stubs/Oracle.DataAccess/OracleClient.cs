@@ -129,7 +129,7 @@ namespace Oracle.DataAccess.Client
         /// Column names come back upper-cased and NUMBER(p,0) columns as Int16, Int32 or Int64 for p
         /// up to 4, 9 or 18, as the Oracle client gives them; other numbers are decimal.
         /// </summary>
-        public int Fill(DataTable dataTable)
+        public void Fill(DataTable dataTable)
         {
             using (var command = SelectCommand.CreateCommand())
             using (var reader = command.ExecuteReader())
@@ -140,7 +140,6 @@ namespace Oracle.DataAccess.Client
                     dataTable.Columns.Add(column.ColumnName.ToUpperInvariant(), ClientType(column));
                 }
 
-                var count = 0;
                 while (reader.Read())
                 {
                     var values = new object[schema.Count];
@@ -150,10 +149,7 @@ namespace Oracle.DataAccess.Client
                     }
 
                     dataTable.Rows.Add(values);
-                    count++;
                 }
-
-                return count;
             }
         }
 
