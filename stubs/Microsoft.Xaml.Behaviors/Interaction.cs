@@ -5,6 +5,7 @@
 // element's DataContext.
 using System;
 using System.Collections.Specialized;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Markup;
@@ -69,7 +70,8 @@ namespace Microsoft.Xaml.Behaviors
         {
             var eventInfo = element.GetType().GetEvent(EventName)
                 ?? throw new ArgumentException($"{element.GetType().Name} has no event {EventName}.");
-            eventInfo.AddEventHandler(element, Delegate.CreateDelegate(eventInfo.EventHandlerType, this, nameof(OnEvent)));
+            eventInfo.AddEventHandler(element, Delegate.CreateDelegate(eventInfo.EventHandlerType, this,
+                typeof(EventTrigger).GetMethod(nameof(OnEvent), BindingFlags.Instance | BindingFlags.NonPublic)));
         }
 
         private void OnEvent(object sender, EventArgs args)
