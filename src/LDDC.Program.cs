@@ -92,9 +92,9 @@ namespace LDDC
                             return string.Empty;
                         });
 
-                // Only the first switch selects the mode; an unrecognised first switch leaves the
-                // mode Unknown, which runs both preparation and test-case search.
-                switch (parameters.Keys.First())
+                // Only the first switch selects the mode; an unrecognised first switch, or none,
+                // leaves the mode Unknown, which runs both preparation and test-case search.
+                switch (parameters.Keys.FirstOrDefault())
                 {
                     case "F":
                         consoleArguments.Mode = ConsoleMode.Full;
@@ -133,7 +133,7 @@ namespace LDDC
 
             userInterface.Show();
 
-            return 0;
+            return Environment.ExitCode;
         }
 
         /// <summary>

@@ -26,10 +26,12 @@ namespace LDDC.Embedded
 
             Stream resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resources[0]);
 
-            StreamReader streamReader = new StreamReader(resourceStream);
-            string sqlScript = streamReader.ReadToEnd();
+            using (StreamReader streamReader = new StreamReader(resourceStream))
+            {
+                string sqlScript = streamReader.ReadToEnd();
 
-            return sqlScript;
+                return sqlScript;
+            }
         }
 
         public static void ExecuteNonQueryScript(string scriptName)

@@ -50,8 +50,8 @@ namespace LDDC.Helpers
                         break;
                 }
 
-                //caching
-                exists = true;
+                //caching what was really created
+                exists = Exists(_name);
             }            
         }
 
@@ -67,21 +67,23 @@ namespace LDDC.Helpers
 
         public bool Exists(string tableName)
         {
-            OracleCommand checkTable = new OracleCommand()
+            using (OracleCommand checkTable = new OracleCommand()
             {
                 CommandText = EmbeddedScript.ExecuteQueryScript("Table.ExistsTable"),
                 Connection = HConnection.Connection
-            };
-            checkTable.Parameters.Add(new OracleParameter()
+            })
             {
-                ParameterName = "name",
-                Value = tableName
-            });
+                checkTable.Parameters.Add(new OracleParameter()
+                {
+                    ParameterName = "name",
+                    Value = tableName
+                });
 
-            
-            // The script is expected to return no row when the table is absent, so any scalar,
-            // even DBNull, counts as existing.
-            return checkTable.ExecuteScalar() != null;
+
+                // The script is expected to return no row when the table is absent, so any scalar,
+                // even DBNull, counts as existing.
+                return checkTable.ExecuteScalar() != null;
+            }
         }
 
         public void Truncate()

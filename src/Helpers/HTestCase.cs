@@ -103,9 +103,8 @@ namespace LDDC.Helpers
             searchQuery.AppendLine("select name from lddc_policies");
             searchQuery.AppendLine("where");
             searchQuery.AppendLine(queryCondition);
-            // Unlike Save, no guard for an empty condition, so a test case without filters
-            // produces "where and".
-            searchQuery.AppendLine("and rownum <= ");
+            // As in Save, a test case without filters gets no leading "and".
+            searchQuery.AppendLine((string.IsNullOrEmpty(queryCondition) ? "" : "and ") + "rownum <= ");
             searchQuery.Append(threshold);
 
             try
@@ -175,9 +174,9 @@ namespace LDDC.Helpers
                 }
                 else
                 {
-                    // A list item name is turned into its stored value and matched as a substring
-                    // of the combined field.
-                    whereClause = $"{tableColumn.ColumnName} like '%{HList.Collection.FirstOrDefault(list => list.Name == tableColumn.ListName.Value.ToString()).Items.FirstOrDefault(item => item.Name == filterValue).Value}%'";
+                    // A list item name is turned into its stored value and matched as a whole value
+                    // between the separators of the combined field.
+                    whereClause = $"'|' || {tableColumn.ColumnName} || '|' like '%|{HList.Collection.FirstOrDefault(list => list.Name == tableColumn.ListName.Value.ToString()).Items.FirstOrDefault(item => item.Name == filterValue).Value}|%'";
                     return true;
                 }
             }

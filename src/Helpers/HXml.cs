@@ -4,6 +4,7 @@ using LDDC.Types;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 
 namespace LDDC.Helpers
@@ -49,9 +50,8 @@ namespace LDDC.Helpers
                 XmlDocument fileContent = new XmlDocument();
                 fileContent.Load(fileStream);
 
-                // The name is put directly into the XPath, so a name containing a single quote
-                // breaks the expression.
-                XmlNode connectionStringEntry = fileContent.SelectSingleNode($@"//connectionstrings/connectionstring[@name='{connectionName}']");
+                // The name is compared as a value, not put into the XPath, so any name is found.
+                XmlNode connectionStringEntry = fileContent.SelectNodes("//connectionstrings/connectionstring").Cast<XmlNode>().FirstOrDefault(entry => entry.Attributes["name"]?.Value == connectionName);
                 if (connectionStringEntry == null)
                 {
                     throw new ConnectionEntryNotFoundException(connectionName);
@@ -90,7 +90,7 @@ namespace LDDC.Helpers
                 // must be created first.
                 fileContent.Load(fileStream);
 
-                if (fileContent.SelectSingleNode($@"//connectionstrings/connectionstring[@name='{connectionName}']") != null)
+                if (fileContent.SelectNodes("//connectionstrings/connectionstring").Cast<XmlNode>().FirstOrDefault(entry => entry.Attributes["name"]?.Value == connectionName) != null)
                 {
                     // Names must be unique; adding a duplicate throws instead of replacing the
                     // entry.
@@ -124,7 +124,7 @@ namespace LDDC.Helpers
                 XmlDocument fileContent = new XmlDocument();
                 fileContent.Load(fileStream);
 
-                XmlNode connectionStringEntry = fileContent.SelectSingleNode($@"//connectionstrings/connectionstring[@name='{connectionName}']");
+                XmlNode connectionStringEntry = fileContent.SelectNodes("//connectionstrings/connectionstring").Cast<XmlNode>().FirstOrDefault(entry => entry.Attributes["name"]?.Value == connectionName);
                 if (connectionStringEntry == null)
                 {
                     throw new ConnectionEntryNotFoundException(connectionName);
@@ -200,9 +200,9 @@ namespace LDDC.Helpers
                     Number = int.Parse(xmlTestCase.Attributes["number"].Value),
                 };
 
-                // Every child element becomes a filter whose name is the element name and whose
-                // value is its first text node.
-                foreach (XmlNode xmlCondition in xmlTestCase)
+                // Every child element with text becomes a filter whose name is the element name and
+                // whose value is its first text node; empty ones are left out, as the export does.
+                foreach (XmlNode xmlCondition in xmlTestCase.SelectNodes("*[text()]"))
                 {
                     testCase.Filters.Add(new TestCaseFilter()
                     {

@@ -123,9 +123,14 @@ namespace LDDC.Services
             statusDisplayService.DisplayStatusMessage("Printing result report...");
             statusDisplayService.StartDisplayingProgressSimulation(200);
 
-            hDataset.PrintTestCases(fileName);
-
-            statusDisplayService.StopDisplayingProgressSimulation();
+            try
+            {
+                hDataset.PrintTestCases(fileName);
+            }
+            finally
+            {
+                statusDisplayService.StopDisplayingProgressSimulation();
+            }
         }
         #endregion
     }

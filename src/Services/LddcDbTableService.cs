@@ -27,18 +27,28 @@ namespace LDDC.Services
             statusDisplayService.DisplayStatusMessage($"Truncating {tableName.ToUpper()} table...");
             statusDisplayService.StartDisplayingProgressSimulation(200);
 
-            hTable.Truncate();
-
-            statusDisplayService.StopDisplayingProgressSimulation();
+            try
+            {
+                hTable.Truncate();
+            }
+            finally
+            {
+                statusDisplayService.StopDisplayingProgressSimulation();
+            }
         }
         public void Create()
         {
             statusDisplayService.DisplayStatusMessage($"Creating {tableName.ToUpper()} table...");
             statusDisplayService.StartDisplayingProgressSimulation(200);
             
-            hTable.Create();
-
-            statusDisplayService.StopDisplayingProgressSimulation();
+            try
+            {
+                hTable.Create();
+            }
+            finally
+            {
+                statusDisplayService.StopDisplayingProgressSimulation();
+            }
         }
         /// <summary>
         /// The status message is always shown, but records are updated only when the table exists

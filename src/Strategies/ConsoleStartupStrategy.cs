@@ -69,9 +69,10 @@ namespace LDDC.Strategies
             }
             catch (Exception ex)
             {
-                // Errors are reported only as a message. When not run from a pipeline, the console
-                // waits for a key so the message stays readable.
+                // Errors are reported as a message and as the exit code. When not run from a
+                // pipeline, the console waits for a key so the message stays readable.
                 Console.WriteLine(ex.Message);
+                Environment.ExitCode = 1;
 
                 if (!_arguments.FromPipeline)
                 {
@@ -107,9 +108,14 @@ namespace LDDC.Strategies
             // Progress is simulated with the value 200 while initialization runs.
             statusDisplayService.StartDisplayingProgressSimulation(200);
 
-            HTableColumn.Initialize();
-
-            statusDisplayService.StopDisplayingProgressSimulation();
+            try
+            {
+                HTableColumn.Initialize();
+            }
+            finally
+            {
+                statusDisplayService.StopDisplayingProgressSimulation();
+            }
         }
 
         private void InitializeListFilters()
@@ -118,9 +124,14 @@ namespace LDDC.Strategies
 
             statusDisplayService.StartDisplayingProgressSimulation(200);
 
-            HList.Initialize();
-
-            statusDisplayService.StopDisplayingProgressSimulation();
+            try
+            {
+                HList.Initialize();
+            }
+            finally
+            {
+                statusDisplayService.StopDisplayingProgressSimulation();
+            }
         }
 
         /// <summary>

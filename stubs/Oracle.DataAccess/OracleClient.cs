@@ -57,7 +57,7 @@ namespace Oracle.DataAccess.Client
             (new Regex(@"\bnumber\s*\(", RegexOptions.IgnoreCase), "numeric("),
             (new Regex(@"\bvarchar2\b", RegexOptions.IgnoreCase), "varchar"),
             (new Regex(@"\busing\s+index\s*\(\s*create\s+index[^()]*\([^()]*\)\s*\)", RegexOptions.IgnoreCase), ""),
-            (new Regex(@"\band\s+rownum\s*<=\s*(\d+)", RegexOptions.IgnoreCase), "limit $1")
+            (new Regex(@"\b(?:and|where)\s+rownum\s*<=\s*(\d+)", RegexOptions.IgnoreCase), "limit $1")
         };
 
         public OracleConnection Connection { get; set; }

@@ -18,6 +18,7 @@ namespace LDDC.Tests
         public void MissingConnectionStringIsReported()
         {
             Assert.Contains("Connection string was not found.", StandIn.Run("/TC", "/PL"));
+            Assert.Equal(1, StandIn.ExitCode);
         }
 
         [Fact]
@@ -61,7 +62,7 @@ namespace LDDC.Tests
             var dataset = "lddc-test-dataset.xml";
             File.WriteAllText(dataset, @"<Dataset>
   <SpecificPolicies><PolicyNumber>P0000003</PolicyNumber><PolicyNumber>P9999999</PolicyNumber></SpecificPolicies>
-  <TestCase id=""7"" number=""1""><product>Pension Plan</product></TestCase>
+  <TestCase id=""7"" number=""1""><!-- pension --><product>Pension Plan</product><paymentfrequency /></TestCase>
   <TestCase id=""8"" number=""1""><product>Savings Plus</product><paymentfrequency>Monthly</paymentfrequency></TestCase>
 </Dataset>");
 

@@ -15,6 +15,8 @@ namespace LDDC.Tests
     {
         public const string ConnectionString = "User Id=lddc;Password=lddc;Data Source=localhost:55432/lddc";
 
+        public static int ExitCode { get; private set; }
+
         public static string Run(params string[] args)
         {
             var output = new StringWriter();
@@ -22,11 +24,12 @@ namespace LDDC.Tests
             Console.SetOut(TextWriter.Synchronized(output));
             try
             {
-                Program.Main(args);
+                ExitCode = Program.Main(args);
             }
             finally
             {
                 Console.SetOut(standardOutput);
+                Environment.ExitCode = 0;
             }
 
             return output.ToString();

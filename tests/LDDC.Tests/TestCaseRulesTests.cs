@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using LDDC.Embedded;
 using LDDC.Helpers;
 using LDDC.Types;
 using Xunit;
@@ -32,6 +33,28 @@ namespace LDDC.Tests
             var testCase = new TestCase { Number = 10, Filters = { new TestCaseFilter { Name = filter, Value = value } } };
 
             Assert.Equal(expected.Split(' '), HTestCase.FindPolicies(testCase).OrderBy(name => name));
+        }
+
+        [Fact]
+        public void TestCaseWithoutFiltersFindsUpToItsNumber()
+        {
+            Assert.Equal(3, HTestCase.FindPolicies(new TestCase { Number = 3 }).Count());
+        }
+
+        [Fact]
+        public void ListItemMatchesWholeValuesOfAMultiValuedColumn()
+        {
+            EmbeddedScript.ExecuteNonQuery("update lddc_policies set running_files = '12' where name = 'P0000003'");
+            try
+            {
+                var surrender = new TestCase { Number = 10, Filters = { new TestCaseFilter { Name = "runningfiles", Value = "Surrender" } } };
+
+                Assert.Equal(new[] { "P0000002", "P0000004" }, HTestCase.FindPolicies(surrender).OrderBy(name => name));
+            }
+            finally
+            {
+                EmbeddedScript.ExecuteNonQuery("update lddc_policies set running_files = null where name = 'P0000003'");
+            }
         }
 
         [Fact]
