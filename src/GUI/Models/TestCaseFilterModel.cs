@@ -34,13 +34,14 @@ namespace LDDC.GUI.Models
         }
 
         /// <summary>
-        /// The copy keeps Value as the string form of the source value, whatever its original type.
+        /// The copy keeps Value as the string form of the source value, whatever its original type;
+        /// a null value becomes empty.
         /// </summary>
         public TestCaseFilterModel(TestCaseFilterModel source)
             : base()
         {
             Name  = string.Copy(source.Name);
-            Value = string.Copy(source.Value.ToString());
+            Value = string.Copy(source.Value?.ToString() ?? string.Empty);
         }
 
         #endregion

@@ -22,7 +22,7 @@ namespace LDDC.GUI.Utilities
                 // Recurse into this child first; a match deeper down wins over later siblings.
                 if (child == null)
                     child = GetVisualChild<T>(v);
-                else
+                if (child != null)
                     break;
             }
 

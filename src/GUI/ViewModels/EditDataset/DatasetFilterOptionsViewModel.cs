@@ -188,10 +188,13 @@ namespace LDDC.GUI.ViewModels.EditDataset
                 await Task.Delay(100);
                 _dataGrid.UpdateLayout();
 
+                // The selection may be cleared during the delay, and a row not yet generated is
+                // looked up again on the next try.
+                if (lastSelectedRowIndex < 0) return;
                 _dataGrid.ScrollIntoView(_dataGrid.Items[lastSelectedRowIndex]);
                 var row = _dataGrid.ItemContainerGenerator.ContainerFromIndex(lastSelectedRowIndex) as DataGridRow;
-                var cellsPresenter = row.GetVisualChild<DataGridCellsPresenter>();
-                cellToFocus = cellsPresenter.ItemContainerGenerator.ContainerFromIndex(newColumnIndex) as DataGridCell;
+                var cellsPresenter = row?.GetVisualChild<DataGridCellsPresenter>();
+                cellToFocus = cellsPresenter?.ItemContainerGenerator.ContainerFromIndex(newColumnIndex) as DataGridCell;
             } while (cellToFocus is null);
 
             cellToFocus.Focus();

@@ -155,12 +155,12 @@ namespace LDDC.GUI.ViewModels.EditDataset
                 Binding = new Binding("NumberGoal")
             });
 
-            // The collection is always created in the constructor, so this branch always runs and
-            // AnyFilters becomes true even when there are no filters.
+            // The collection is always created in the constructor, so this branch always runs;
+            // AnyFilters follows whether any filter column is displayed.
             if (filterColumnsToDisplay is not null)
             {
                 InitializeColumnsToDisplay();
-                VmDatasetFilterOptions.AnyFilters = true;
+                VmDatasetFilterOptions.AnyFilters = filterColumnsToDisplay.Any();
             }
 
             // Force re-render
@@ -210,6 +210,7 @@ namespace LDDC.GUI.ViewModels.EditDataset
             }
 
             AnyTestCases = TestCases?.Any() == true;
+            AnyItemSourceChanges = true;
         }
 
         private void ExportXmlDataset()
@@ -356,6 +357,8 @@ namespace LDDC.GUI.ViewModels.EditDataset
             {
                 testCase.Id++;
             }
+
+            AnyItemSourceChanges = true;
         }
 
         private void InitializeColumnsToDisplay()

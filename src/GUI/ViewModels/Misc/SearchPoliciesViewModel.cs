@@ -149,12 +149,12 @@ namespace LDDC.GUI.ViewModels.Misc
         }
 
         /// <summary>
-        /// Copies the selection newline-separated; this needs a search to have run and a selection
-        /// made, otherwise the collections used here are null.
+        /// Copies the selection newline-separated; nothing is copied before a search has found
+        /// policies and a selection has been made.
         /// </summary>
         private void CopySelectedPolicyNumbers()
         {
-            if (!FoundPolicyNumbers.Any())
+            if (FoundPolicyNumbers?.Any() != true || selectedPolicyNumbers is null)
             {
                 return;
             }
@@ -166,7 +166,7 @@ namespace LDDC.GUI.ViewModels.Misc
 
         private void CopyAllPolicyNumbers()
         {
-            if (!FoundPolicyNumbers.Any())
+            if (FoundPolicyNumbers?.Any() != true)
             {
                 return;
             }

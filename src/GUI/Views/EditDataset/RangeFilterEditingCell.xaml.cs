@@ -68,11 +68,11 @@ namespace LDDC.GUI.Views.EditDataset
             if (string.IsNullOrEmpty(filterValueString))
                 return;
 
-            // A digits-only value goes to the minimum box only, so "25" loads as min 25 and an
+            // A single number goes to the minimum box only, so "25" or "2.5" loads as min and an
             // empty max.
-            var onlyDigits = filterValueString.All(c => c >= '0' && c <= '9');
+            var singleNumber = decimal.TryParse(filterValueString, out _);
             var containsDelimiter = filterValueString.Contains('|');
-            if (onlyDigits)
+            if (singleNumber)
             {
                 tbMinValue.Text = filterValueString;
             }
@@ -93,8 +93,7 @@ namespace LDDC.GUI.Views.EditDataset
             => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
 
         /// <summary>
-        /// When neither bound parses, FilterValue keeps its previous text rather than being
-        /// cleared.
+        /// When neither bound parses, FilterValue is cleared, so the filter can be removed.
         /// </summary>
         private void UpdateFilterValue()
         {
@@ -113,6 +112,10 @@ namespace LDDC.GUI.Views.EditDataset
             else if (maxHasValue)
             {
                 FilterValue = $"{MaxValue}";
+            }
+            else
+            {
+                FilterValue = string.Empty;
             }
         }
 
