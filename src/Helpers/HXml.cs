@@ -142,10 +142,10 @@ namespace LDDC.Helpers
 
         private static FileStream GetLddcSettingsFileStream(FileMode fileMode, FileAccess fileAccess)
         {
-            string dsFilePath = Path.Combine(LddcSettingsPath, LddcSettingsFileName);
+            string settingsFilePath = Path.Combine(LddcSettingsPath, LddcSettingsFileName);
 
             // Other readers may open the file while it is in use, but no writer can.
-            FileStream fileStream = new FileStream(dsFilePath, fileMode, fileAccess, FileShare.Read);
+            FileStream fileStream = new FileStream(settingsFilePath, fileMode, fileAccess, FileShare.Read);
             fileStream.Seek(0, SeekOrigin.Begin);
             return fileStream;
         }
@@ -228,10 +228,10 @@ namespace LDDC.Helpers
             XmlDocument dataset = EmbeddedXml.LoadFromDisk(filePath);
 
             XmlNode testCases = dataset.SelectSingleNode(@"//Dataset/TestCase");
-            XmlNode individualEstimates = dataset.SelectSingleNode(@"//Dataset/SpecificPolicies");
+            XmlNode specificPolicies = dataset.SelectSingleNode(@"//Dataset/SpecificPolicies");
 
             // A file is valid if it has at least one TestCase or a SpecificPolicies section.
-            if (testCases == null && individualEstimates == null)
+            if (testCases == null && specificPolicies == null)
             {
                 throw new KeyNotFoundException("Choosen XML file is invalid!");
             }

@@ -108,10 +108,10 @@ namespace LDDC.GUI.ViewModels
             }
             private set
             {
-                bool prevVisibility = isConnectionSet;
+                bool prevIsConnectionSet = isConnectionSet;
                 isConnectionSet = value;
 
-                if (prevVisibility != value)
+                if (prevIsConnectionSet != value)
                 {
                     OnPropertyChanged(nameof(IsConnectionSet));
                 }

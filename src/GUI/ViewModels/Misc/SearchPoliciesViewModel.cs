@@ -121,12 +121,12 @@ namespace LDDC.GUI.ViewModels.Misc
 
                 // Only the first row is searched; the filter values are converted to strings for
                 // the search service.
-                var disantTestCase = TestCases.First();
+                var testCaseModel = TestCases.First();
                 var dataTestCase = new TestCase
                 {
-                    Id = disantTestCase.Id,
-                    Number = disantTestCase.NumberGoal,
-                    Filters = (from fm in disantTestCase.Filters
+                    Id = testCaseModel.Id,
+                    Number = testCaseModel.NumberGoal,
+                    Filters = (from fm in testCaseModel.Filters
                                select new TestCaseFilter()
                                {
                                    Name = fm.Name,
@@ -233,15 +233,15 @@ namespace LDDC.GUI.ViewModels.Misc
         /// </summary>
         private void SynchronizeTestCaseFilters()
         {
-            TestCaseModel disantTestCase = TestCases.First();
+            TestCaseModel testCaseModel = TestCases.First();
 
             foreach (TestCaseFilterColumn column in filterColumnsToDisplay)
             {
                 if (
-                    !disantTestCase.Filters.Any((f) =>
+                    !testCaseModel.Filters.Any((f) =>
                     f.Name == column.BindingPath))
                 {
-                    disantTestCase.Filters.Add(new TestCaseFilterModel()
+                    testCaseModel.Filters.Add(new TestCaseFilterModel()
                     {
                         Name = column.BindingPath,
                         Value = string.Empty
