@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Linq;
+using LDDC.Common;
 using LDDC.Embedded;
 using LDDC.Helpers;
 using LDDC.Services.Interfaces;
@@ -67,7 +68,7 @@ namespace LDDC.Services
 
             // Returns null when the script gives no value, DBNull, or text that DateTime.TryParse
             // cannot read with the current culture.
-            var scriptResult = EmbeddedScript.ExecuteScalarScript("GetExportDumpDate.sql");
+            var scriptResult = EmbeddedScript.ExecuteScalarScript(EmbeddedScriptNames.GET_EXPORT_DUMP_DATE);
 
             if (scriptResult == null ||
                 scriptResult is DBNull ||
