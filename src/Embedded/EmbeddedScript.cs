@@ -28,9 +28,7 @@ namespace LDDC.Embedded
 
             using (StreamReader streamReader = new StreamReader(resourceStream))
             {
-                string sqlScript = streamReader.ReadToEnd();
-
-                return sqlScript;
+                return streamReader.ReadToEnd();
             }
         }
 

@@ -40,12 +40,11 @@ namespace LDDC.Helpers
             {
                 DataTable myDataTable = new DataTable();
 
-                StringBuilder columnSelector = new StringBuilder();
-                columnSelector.Append(string.Join(",", HTableColumn.AllColumns.Select(FormattedColumnSelector)));
+                string columnSelector = string.Join(",", HTableColumn.AllColumns.Select(FormattedColumnSelector));
 
                 // Date columns come back as dd/mm/yyyy text so the report does not depend on
                 // client culture.
-                string sqlQuery = $"select {columnSelector.ToString()} from lddc_policies where test_case is not null order by test_case";
+                string sqlQuery = $"select {columnSelector} from lddc_policies where test_case is not null order by test_case";
 
                 OracleCommand myOracleCommand = new OracleCommand()
                 {

@@ -49,13 +49,11 @@ namespace LDDC.GUI.Extensions
                     // between plain text and range editing.
                     if (!filterColumn.HasRange)
                     {
-                        var result = new DataGridTextColumn
+                        return new DataGridTextColumn
                         {
                             Header = filterColumn.Header,
                             Binding = new Binding { Path = new PropertyPath($"Filters[{filterColumn.BindingPath}].Value") }
                         };
-
-                        return result;
                     }
                     else
                     {
