@@ -50,8 +50,7 @@ namespace LDDC.Helpers
                 XmlDocument fileContent = new XmlDocument();
                 fileContent.Load(fileStream);
 
-                // The name is compared as a value, not put into the XPath, so any name is found.
-                XmlNode connectionStringEntry = fileContent.SelectNodes("//connectionstrings/connectionstring").Cast<XmlNode>().FirstOrDefault(entry => entry.Attributes["name"]?.Value == connectionName);
+                XmlNode connectionStringEntry = FindConnectionStringEntry(fileContent, connectionName);
                 if (connectionStringEntry == null)
                 {
                     throw new ConnectionEntryNotFoundException(connectionName);
@@ -90,7 +89,7 @@ namespace LDDC.Helpers
                 // must be created first.
                 fileContent.Load(fileStream);
 
-                if (fileContent.SelectNodes("//connectionstrings/connectionstring").Cast<XmlNode>().FirstOrDefault(entry => entry.Attributes["name"]?.Value == connectionName) != null)
+                if (FindConnectionStringEntry(fileContent, connectionName) != null)
                 {
                     // Names must be unique; adding a duplicate throws instead of replacing the
                     // entry.
@@ -124,7 +123,7 @@ namespace LDDC.Helpers
                 XmlDocument fileContent = new XmlDocument();
                 fileContent.Load(fileStream);
 
-                XmlNode connectionStringEntry = fileContent.SelectNodes("//connectionstrings/connectionstring").Cast<XmlNode>().FirstOrDefault(entry => entry.Attributes["name"]?.Value == connectionName);
+                XmlNode connectionStringEntry = FindConnectionStringEntry(fileContent, connectionName);
                 if (connectionStringEntry == null)
                 {
                     throw new ConnectionEntryNotFoundException(connectionName);
@@ -138,6 +137,15 @@ namespace LDDC.Helpers
                 fileStream.SetLength(0);
                 fileContent.Save(fileStream);
             }
+        }
+
+        /// <summary>
+        /// The name is compared as a value, not put into the XPath, so any name is found.
+        /// </summary>
+        private static XmlNode FindConnectionStringEntry(XmlDocument fileContent, string connectionName)
+        {
+            return fileContent.SelectNodes("//connectionstrings/connectionstring").Cast<XmlNode>()
+                .FirstOrDefault(entry => entry.Attributes["name"]?.Value == connectionName);
         }
 
         private static FileStream GetLddcSettingsFileStream(FileMode fileMode, FileAccess fileAccess)
